@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class stats : MonoBehaviour
+{
+    public static System.Int32 monie;
+    public static System.Int32 score;
+}
