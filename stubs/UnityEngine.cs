@@ -1,5 +1,5 @@
-// A stand-in for the Unity engine, not the engine: only the members that src/ calls, and a small
-// frame loop (Engine) with which a host (the example, the tests) builds a scene and plays it.
+// A stand-in for the Unity engine, not the engine: only the members that src/ calls, and a frame
+// loop (Engine) for a host.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,14 +11,13 @@ public class Object
 {
     internal bool destroyed;
 
-    public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
+    public static implicit operator bool(Object o) => o is object && !o.destroyed;
 
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
     {
         Component component = original as Component;
         GameObject prefab = component is null ? (GameObject) original : component.gameObject;
-        GameObject copy = Engine.Copy(prefab, position);
-        copy.transform.rotation = rotation;
+        GameObject copy = Engine.Copy(prefab, position, rotation);
         return component is null ? copy : copy.components[prefab.components.IndexOf(component)];
     }
 
@@ -54,12 +53,7 @@ public class GameObject : Object
         Engine.objects.Add(this);
     }
 
-    public T AddComponent<T>() where T : Component, new()
-    {
-        T component = new T { gameObject = this };
-        components.Add(component);
-        return component;
-    }
+    public T AddComponent<T>() where T : Component, new() { T component = new T { gameObject = this }; components.Add(component); return component; }
 
     public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(o => !o.isPrefab && o.tag == tag);
 }
@@ -79,11 +73,7 @@ public class Transform : Component
 
     public Vector3 forward => new Vector3(2 * (turn.x * turn.z + turn.w * turn.y), 2 * (turn.y * turn.z - turn.w * turn.x), 1 - 2 * (turn.x * turn.x + turn.y * turn.y));
 
-    public Transform parent
-    {
-        get => up;
-        set { up?.children.Remove(this); up = value; value?.children.Add(this); }
-    }
+    public Transform parent { get => up; set { up?.children.Remove(this); up = value; value?.children.Add(this); } }
 
     public int childCount => children.Count;
 
@@ -105,27 +95,21 @@ public class LineRenderer : Component
     public void SetPosition(int index, Vector3 position) => positions[index] = position;
 }
 
-public class WaitForSeconds
-{
-    internal float seconds;
-    public WaitForSeconds(float seconds) => this.seconds = seconds;
-}
+public class WaitForSeconds(float seconds) { internal float seconds = seconds; }
 
-public struct Vector3
+public struct Vector3(float x, float y, float z)
 {
-    public float x, y, z;
-    public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+    public float x = x, y = y, z = z;
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static float Distance(Vector3 a, Vector3 b) { Vector3 d = a - b; return Sqrt(d.x * d.x + d.y * d.y + d.z * d.z); }
-    public override string ToString() => string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
+    public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
 }
 
-public struct Quaternion
+public struct Quaternion(float x, float y, float z, float w)
 {
-    public float x, y, z, w;
-    public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+    public float x = x, y = y, z = z, w = w;
     public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
     // Degrees; turns about z, then x, then y.
@@ -139,15 +123,10 @@ public struct Quaternion
 public struct Color
 {
     public float r, g, b;
-    public static Color gray => new Color { r = 0.5f, g = 0.5f, b = 0.5f };
-    public static Color white => new Color { r = 1, g = 1, b = 1 };
+    public static Color gray = new Color { r = 0.5f, g = 0.5f, b = 0.5f }, white = new Color { r = 1, g = 1, b = 1 };
 }
 
-public struct Rect
-{
-    public float x, y, width, height;
-    public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-}
+public struct Rect(float x, float y, float width, float height) { public float x = x, y = y, width = width, height = height; }
 
 public class GUIStyle { }
 
@@ -237,19 +216,14 @@ public static class Engine
         foreach (Transform child in obj.transform.children) Remove(child.gameObject);
     }
 
-    internal static GameObject Copy(GameObject original, Vector3 position)
+    internal static GameObject Copy(GameObject original, Vector3 position, Quaternion rotation)
     {
         GameObject copy = new GameObject(original.name) { tag = original.tag };
         copy.transform.position = position;
-        copy.transform.rotation = original.transform.rotation;
-        foreach (Component component in original.components.Skip(1))
-        {
-            Component clone = component.CopyTo(copy);
-            if (clone is MonoBehaviour script) script.started = false;
-            copy.components.Add(clone);
-        }
+        copy.transform.rotation = rotation;
+        foreach (Component component in original.components.Skip(1)) copy.components.Add(component.CopyTo(copy));
         foreach (Transform child in original.transform.children)
-            Copy(child.gameObject, position + (child.position - original.transform.position)).transform.parent = copy.transform;
+            Copy(child.gameObject, position + (child.position - original.transform.position), child.rotation).transform.parent = copy.transform;
         return copy;
     }
 }
