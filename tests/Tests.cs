@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -146,5 +147,87 @@ public class JobTests : SceneTest
         Engine.Click(10, 460);
         Run(1);
         Assert.Equal(1, Application.loadedLevel);
+    }
+}
+
+public class RuleTests : SceneTest
+{
+    [Fact]
+    public void StationDoesNothingWithoutItsMenuOrEnoughSouls()
+    {
+        SpaceStation station = Spawn(Station());
+        int objects = Engine.objects.Count;
+        stats.monie = 25;
+        Click(-50);
+        Run(1);
+        Assert.Empty(Engine.drawn);
+        station.OnMouseUp();
+        foreach ((int souls, float y) in new[] { (4, -50f), (9, 25f), (24, 100f) })
+        {
+            stats.monie = souls;
+            Click(y);
+            Run(1);
+            Assert.Equal(souls, stats.monie);
+        }
+        Assert.True(station);
+        Assert.Equal(objects, Engine.objects.Count);
+        Click(-125);
+        Run(2);
+        Assert.Empty(Engine.drawn);
+    }
+
+    [Fact]
+    public void SunMakesOneOrTwoStations()
+    {
+        HashSet<int> counts = new HashSet<int>();
+        for (int i = 0; i < 40; i++)
+        {
+            Engine.Reset();
+            SolarSystem();
+            Run(3);
+            counts.Add(Live("station").Length);
+        }
+        Assert.Equal(new HashSet<int> { 1, 2 }, counts);
+    }
+
+    [Fact]
+    public void ProjectileIsGoneTwoSecondsAfterItsFirstFrame()
+    {
+        MoveForward shot = Spawn(Projectile());
+        Run(1);
+        Run(15, 0.125f);
+        Assert.True(shot);
+        Run(1, 0.125f);
+        Assert.False(shot);
+    }
+
+    [Fact]
+    public void TutorialHintsFollowThePlanetsAndTheStages()
+    {
+        tutorial player = Tutorial(out Text text);
+        player.transform.position = new Vector3(30, 1, -30);
+        Run(1);
+        Assert.StartsWith("Shoot all", text.text);
+        (player.planet1, player.planet2, text.text) = (null, player.planet1, "");
+        Run(1);
+        Assert.StartsWith("Shoot all", text.text);
+        Object.Destroy(Live("planet")[1]);
+        Run(2);
+        Assert.StartsWith("Follow the orange glow", text.text);
+        player.transform.position = new Vector3(5, 0, 0);
+        Run(1);
+        Assert.Equal("Destroy all the planets!", text.text);
+        player.transform.position = new Vector3(0, 0, -30);
+        Run(1);
+        Assert.Equal("Destroy all the planets!", text.text);
+    }
+
+    [Fact]
+    public void GroupWithoutWarpIsStillRemoved()
+    {
+        Group(null);
+        Object.Destroy(Live("enemy")[0]);
+        Run(2);
+        Assert.Empty(Engine.objects);
     }
 }
