@@ -8,7 +8,7 @@ public class Signal : MonoBehaviour
     public bool show;
 
     public virtual void Start () {
-        GameObject target = GameObject.FindWithTag("Finish");
+        target = GameObject.FindWithTag("Finish");
     }
 
     /// <summary>
@@ -16,7 +16,7 @@ public class Signal : MonoBehaviour
     /// hidden here.
     /// </summary>
     public virtual void Update () {
-        GameObject target = GameObject.FindWithTag("Finish");
+        target = GameObject.FindWithTag("Finish");
         LineRenderer line = (LineRenderer) GetComponent<LineRenderer>();
         line.SetPosition(0, transform.position);
         
