@@ -13,16 +13,7 @@ public class TopDownFollow : MonoBehaviour
     /// defaults gives (0,20,-15), then aims at it.
     /// </summary>
     public virtual void Update () {
-        transform.position = target.position;
-        float tmp = transform.position.y + height;
-        Vector3 tmp2 = transform.position;
-        tmp2.y = tmp;
-        transform.position = tmp2;
-        tmp = (transform.position.z - distance);
-        tmp2 = transform.position;
-        tmp2.z = tmp;
-        transform.position = tmp2;
+        transform.position = target.position + new Vector3(0, height, -distance);
         transform.LookAt(target.position);
-                
     }
 }
