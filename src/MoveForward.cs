@@ -15,15 +15,13 @@ public class MoveForward : MonoBehaviour
     /// along its forward axis at speed; the 2-second self-destroy is rescheduled every frame.
     /// </summary>
     public virtual void Update () {
-        Quaternion tmp = transform.rotation;
-        tmp.x = 0;
-        transform.rotation = tmp;
-        tmp = transform.rotation;
-        tmp.z = 0;
-        transform.rotation = tmp;
-        Vector3 tmp2 = transform.position;
-        tmp2.y = 0.5f;
-        transform.position = tmp2;
+        Quaternion rotation = transform.rotation;
+        rotation.x = 0;
+        rotation.z = 0;
+        transform.rotation = rotation;
+        Vector3 position = transform.position;
+        position.y = 0.5f;
+        transform.position = position;
         rigidbody.velocity = transform.forward * speed;
         Destroy(gameObject, 2);
     }
@@ -33,7 +31,7 @@ public class MoveForward : MonoBehaviour
     /// assigned.
     /// </summary>
     public virtual void OnCollisionEnter (UnityEngine.Collision collision) {
-        Transform tmp = ((Transform) Instantiate(Explosion, transform.position, Quaternion.Euler(0, Random.Range(0f, 360f), 0)));
+        Instantiate(Explosion, transform.position, Quaternion.Euler(0, Random.Range(0f, 360f), 0));
         Destroy(gameObject);
     }
 }
