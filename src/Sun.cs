@@ -27,7 +27,7 @@ public class Sun : MonoBehaviour
     public virtual void Update () {
         if(amound > 0) {
             possible = possibleLeft[Random.Range(0, (possibleLeft).Length)];
-            Transform planet = ((Transform) Instantiate(possible, new Vector3((transform.position.x + Random.Range(-50, 50)), 1, (transform.position.z + Random.Range(-50, 50))), Quaternion.Euler(0, 180, 0)));
+            Transform planet = (Transform) Instantiate(possible, new Vector3(transform.position.x + Random.Range(-50, 50), 1, transform.position.z + Random.Range(-50, 50)), Quaternion.Euler(0, 180, 0));
             // Planets are parented under Defence so its child count tracks how many remain.
             planet.parent = Defence;
             amound--;
@@ -35,14 +35,14 @@ public class Sun : MonoBehaviour
 
         if(amoundStation > 0) {
             possibleStation = possibleStationLeft[Random.Range(0, (possibleStationLeft).Length)];
-            Transform stattion = ((Transform) Instantiate(possibleStation, new Vector3((transform.position.x + Random.Range(-50, 50)), 1, (transform.position.z + Random.Range(-50, 50))), Quaternion.Euler(0, 180, 0)));
+            Instantiate(possibleStation, new Vector3(transform.position.x + Random.Range(-50, 50), 1, transform.position.z + Random.Range(-50, 50)), Quaternion.Euler(0, 180, 0));
             amoundStation--;
         }
         
         // Once every planet under Defence is gone the sun explodes and destroys extra and itself;
         // this also fires if amound starts at zero.
         if(Defence.childCount == 0) {
-            Transform son = ((Transform) Instantiate(Explosion, transform.position, transform.rotation));
+            Instantiate(Explosion, transform.position, transform.rotation);
             Destroy(extra.gameObject);
             Destroy(gameObject);
         }

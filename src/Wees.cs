@@ -16,7 +16,7 @@ public class Wees : MonoBehaviour
     public virtual void Update () {
         if(transform.childCount == 0) {
             if(warp) {
-                Transform tmp = ((Transform) Instantiate(warp, new Vector3(0, 0, 0), Quaternion.identity));
+                Instantiate(warp, new Vector3(0, 0, 0), Quaternion.identity);
             }
             Destroy(gameObject);
         }

@@ -31,7 +31,7 @@ public class tutorial : MonoBehaviour
 
         if(galaxy.childCount == 0) {
             txt.text = "Go back to the sun to finish the tutorial.";
-            Transform tmp = ((Transform) Instantiate(warp, new Vector3(0, 0, 0), Quaternion.identity));
+            Instantiate(warp, new Vector3(0, 0, 0), Quaternion.identity);
             // Disabling stops Update, so warp spawns only once.
             script = (MonoBehaviour) GetComponent("tutorial");
             script.enabled = false;
