@@ -27,7 +27,7 @@ public class FpsCounter : MonoBehaviour
         if(0.0f < timeleft)
         return;
 
-        fps.text = string.Empty + (accum / frames).ToString("f2");
+        fps.text = (accum / frames).ToString("f2");
         timeleft = updateInterval;
         accum = 0.0F;
         frames = 0;

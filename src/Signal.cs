@@ -17,7 +17,7 @@ public class Signal : MonoBehaviour
     /// </summary>
     public virtual void Update () {
         target = GameObject.FindWithTag("Finish");
-        LineRenderer line = (LineRenderer) GetComponent<LineRenderer>();
+        LineRenderer line = GetComponent<LineRenderer>();
         line.SetPosition(0, transform.position);
         
         if(show){
